@@ -11,11 +11,11 @@ namespace PririVan
 
         public Logger()
         {
-            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan\\\\");
+            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan" + Path.DirectorySeparatorChar);
         }
         public Logger(int logLevel, String logFileName)
         {
-            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan\\\\");
+            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan" + Path.DirectorySeparatorChar);
             enableLogging(logLevel, logFileName);
         }
         public void enableLogging(int logLevel, String logFileName)
@@ -44,7 +44,7 @@ namespace PririVan
             }
             
             FileInfo file = new FileInfo(strLogPath + logFileName);
-            logFileStream = new StreamWriter(file.Open(FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read));
+            logFileStream = new StreamWriter(file.Open(FileMode.Append, FileAccess.Write, FileShare.Read));
 
             logFileStream.AutoFlush = true;
             writeLog("Logging enabled.");

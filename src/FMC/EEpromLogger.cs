@@ -11,11 +11,11 @@ namespace PririVan
 
         public EEpromLogger()
         {
-            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan\\\\");
+            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan" + Path.DirectorySeparatorChar);
         }
         public EEpromLogger(int logLevel, String logFileName)
         {
-            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan\\\\");
+            strLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PririVan" + Path.DirectorySeparatorChar);
             enableEpromLogging(logLevel, logFileName);
         }
         public void enableEpromLogging(int logLevel, String logFileName)
