@@ -72,7 +72,6 @@ namespace PririVan
             // entry triggering an exception. Just ignore it.
             try
             {
-                DateTime oDate = DateTime.Now;
                 if (logFileStream != null)
                 {
                     logFileStream.WriteLine(entry);
